@@ -29,7 +29,7 @@ public class CoinManager : MonoBehaviour
     private void Start() 
     {
         delay = new WaitForSeconds(UtilityControl.CoinSpawnDelay);
-        if (UtilityControl.instance.currentGameMode == UtilityControl.Mode.MainGame)
+        if (UtilityControl.instance.currentGameMode == GameMode.Normal)
         {
             coinPool = GetComponent<ObjectPool>();
             Random.InitState(System.DateTime.Now.Second + System.DateTime.Now.Minute + System.DateTime.Now.Hour);

@@ -415,7 +415,7 @@ public class GameUICanvasController : ManagedBehaviour
         UtilityControl.instance.LoadScene(SceneManager.GetActiveScene().name);
     }
 
-    static void RestartSurvival()
+    public static void RestartSurvival()
     {
         if (GS.Authenticated)
         {
@@ -431,7 +431,7 @@ public class GameUICanvasController : ManagedBehaviour
 
                         if (enableSurvival)
                         {
-                            UtilityControl.instance.LoadScene(SceneManager.GetActiveScene().name);
+                            UtilityControl.instance.LoadScene("game");
 
                             if (!Debug.isDebugBuild)
                             {

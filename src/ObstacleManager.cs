@@ -61,7 +61,7 @@ public class ObstacleManager : MonoBehaviour
 
         HasLeveledUp = false;
         //set current difficulty
-        if (UtilityControl.instance.currentGameMode == UtilityControl.Mode.MainGame)
+        if (UtilityControl.instance.currentGameMode == GameMode.Normal)
         {
             currentDifficulty = (Difficulty) PlayerPrefs.GetInt("Difficulty", 0);
         }
@@ -131,7 +131,7 @@ public class ObstacleManager : MonoBehaviour
             StartCoroutine(IncreaseDifficulty());
 
                 //sets player prefs difficulty automatically everytime the player gets to level 2
-                if (UtilityControl.instance.currentGameMode == UtilityControl.Mode.MainGame)
+                if (UtilityControl.instance.currentGameMode == GameMode.Normal)
                 {
                     if (!disableAdaptiveDifficulty)
                     {
@@ -140,7 +140,7 @@ public class ObstacleManager : MonoBehaviour
                     }
                 
                 }
-                if (UtilityControl.instance.currentGameMode == UtilityControl.Mode.MainGame)
+                if (UtilityControl.instance.currentGameMode == GameMode.Normal)
                 {
                      new LogEventRequest_awardLevel2Achievement().Send((response) =>
                     {
@@ -153,7 +153,7 @@ public class ObstacleManager : MonoBehaviour
         else if (currentDifficulty == Difficulty.Medium) 
         {
             currentDifficulty = Difficulty.Hard;
-            if (UtilityControl.instance.currentGameMode == UtilityControl.Mode.MainGame)
+            if (UtilityControl.instance.currentGameMode == GameMode.Normal)
             {
                 if (!disableAdaptiveDifficulty)
                 {
@@ -163,7 +163,7 @@ public class ObstacleManager : MonoBehaviour
                 
             }
 
-            if (UtilityControl.instance.currentGameMode == UtilityControl.Mode.MainGame)
+            if (UtilityControl.instance.currentGameMode == GameMode.Normal)
             {
                  new LogEventRequest_awardLevel3Achievement().Send((response) =>
                 {
@@ -266,7 +266,7 @@ public class ObstacleManager : MonoBehaviour
             temp.transform.position = new Vector3(WallManager.instance.GetLeftBorder(), WallManager.instance.GetTopBorder() + 1.5f, -1f);
             temp.GetComponent<SpriteRenderer>().flipX = false;
 
-            if (UtilityControl.instance.currentGameMode == UtilityControl.Mode.MainGame)
+            if (UtilityControl.instance.currentGameMode == GameMode.Normal)
             {
                 CoinManager.instance.IncreaseLeftSpikes();
             }
@@ -276,7 +276,7 @@ public class ObstacleManager : MonoBehaviour
             temp.transform.position = new Vector3(WallManager.instance.GetRightBorder(), WallManager.instance.GetTopBorder() + 1.5f, -1f);
             temp.GetComponent<SpriteRenderer>().flipX = true;
 
-            if (UtilityControl.instance.currentGameMode == UtilityControl.Mode.MainGame)
+            if (UtilityControl.instance.currentGameMode == GameMode.Normal)
             {
                  CoinManager.instance.IncreaseRightSpikes();
             }

@@ -119,7 +119,7 @@ public class SurvivalPopupControl: PopUpControl, IStoreListener {
     void GetTimeLeftToReset()
     {
         DateTime now = System.DateTime.UtcNow;
-        DateTime tomorrow = System.DateTime.Today.AddDays(1);
+        DateTime tomorrow = now.Date.AddDays(1);
         TimeSpan timeUntilDaily = tomorrow.Subtract(now);
 
         StringBuilder timeDisplay = new StringBuilder();

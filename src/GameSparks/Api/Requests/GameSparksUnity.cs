@@ -1018,3 +1018,26 @@ namespace GameSparks.Api.Requests
 		}
 	}
 }
+
+
+namespace GameSparks.Api.Requests
+{
+	
+	using GameSparks.Core;
+	using GameSparks.Api.Requests;
+	using GameSparks.Api.Responses;
+	
+	
+	public class LogEventRequest_survivalAdWatched : GSTypedRequest<LogEventRequest_survivalAdWatched, LogEventResponse>
+	{
+		public LogEventRequest_survivalAdWatched() : 
+				base("LogEventRequest")
+		{
+			request.AddString("eventKey", "survivalAdWatched");
+		}
+		protected override GSTypedResponse BuildResponse(GSObject response)
+		{
+			return new LogEventResponse((GSData)response);
+		}
+	}
+}

@@ -1,0 +1,11 @@
+public enum Colors
+{
+    Random,
+    Red,
+    Orange,
+    Yellow,
+    Green,
+    Blue,
+    Indigo,
+    Violet
+}

@@ -1,0 +1,6 @@
+public enum GameSparksConfig
+{
+    Development,
+    Testing,
+    Release
+}

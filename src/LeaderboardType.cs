@@ -1,0 +1,8 @@
+public enum LeaderboardType
+{
+    AllTime,
+    Daily,
+    Weekly,
+    Monthly,
+    Survival
+}

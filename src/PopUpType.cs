@@ -1,0 +1,11 @@
+public enum PopUpType
+{
+    PausePopUp,
+    RatingPopUp,
+    FirstTimePopUp,
+    GameModePopUp,
+    NoConnectionPopUp,
+    UnavailablePopUp,
+    SurvivalAttemptedPopUp,
+    SurvivalAttemptedBetaPopUp
+}

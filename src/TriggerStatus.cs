@@ -1,0 +1,6 @@
+public enum TriggerStatus
+{
+    Left,
+    Right,
+    Both
+}
