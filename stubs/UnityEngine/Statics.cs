@@ -45,6 +45,9 @@ namespace UnityEngine
         public static bool HasKey(string key) => prefs.ContainsKey(key);
 
         public static void DeleteAll() => prefs.Clear();
+
+        //for a host that lists them
+        public static IEnumerable<KeyValuePair<string, object>> All => prefs;
     }
 
     public static class Random
