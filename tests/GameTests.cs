@@ -99,10 +99,15 @@ public class GameTests : World
         Do("focus off");
         Assert.True(Open("PausePopUp"));
         Assert.Equal(0f, Time.timeScale);
-        Do("focus on");
-        Assert.Equal(1f, Time.timeScale);
-        Do("tap UICanvas/PausePopUp/ResumeButton DestroyPopUp");
+        // as on a first launch no game has run: closing then reaches for a game status the tutorial
+        // lacks, an error that Unity only logs
+        GameStatusManager.instance = null;
+        Record.Exception(() => Do("tap UICanvas/PausePopUp/ResumeButton DestroyPopUp"));
+        Host.Frame();
         Assert.False(Open("PausePopUp"));
+        Assert.Equal(1f, Time.timeScale);
+        Do("focus off", "focus on");
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
@@ -354,5 +359,274 @@ public class GameTests : World
         Assert.False(EveryplayManager.instance.enableEveryplay);
         Do("tap UICanvas/GameOverButtons/RestartButton RestartGame", "wait 0.2");
         Assert.Equal(1, Count("Everyplay: StartRecording"));
+    }
+
+    static void Restart() => Do("tap UICanvas/GameOverButtons/RestartButton RestartGame", "wait 0.2");
+
+    [Fact]
+    public void GameUI_FinalScore_PerDifficulty_BonusTimesTimePlusCoins()
+    {
+        for (int d = 0; d < 3; d++)
+        {
+            Game(d);
+            Do("wait 1.6", "tap ScoreManager coinsCollected 2");
+            Die();
+            long final = (int.Parse(Text(Normal + "TimeText")) + 10) * (d + 1);
+            Assert.Equal(((d + 1).ToString(), final.ToString()), (Text(Normal + "BonusValueText"), Text(Normal + "FinalScoreValueText")));
+            Assert.Contains((Me.UserId, final), GameSparksServer.Scores["highScoreLeaderboard"]);
+        }
+    }
+
+    [Fact]
+    public void GameUI_AdaptiveDifficulty_LossesBelowMinimum_LevelDown_LevelUp()
+    {
+        Game(1, "MinimumScore", 3, "MinimumLosses", 2);
+        Die();
+        Assert.Equal((1, 1), (PlayerPrefs.GetInt("Losses"), PlayerPrefs.GetInt("Difficulty")));
+        Assert.False(Find(Over + "LevelUpText").activeSelf);
+        Assert.False(Has("Advertisement"));
+        Restart();
+        Die();
+        TMPro.TextMeshProUGUI level = Find(Over + "LevelUpText").GetComponent<TMPro.TextMeshProUGUI>();
+        Assert.Equal(("Level Down", Color.red), (level.text, level.color));
+        Assert.Equal((0, 0), (PlayerPrefs.GetInt("Losses"), PlayerPrefs.GetInt("Difficulty")));
+        Assert.True(Has("Advertisement: Show video"));
+        // on Easy a short run is not a loss
+        PlayerPrefs.SetInt("Losses", 1);
+        Restart();
+        Die();
+        Assert.Equal(1, PlayerPrefs.GetInt("Losses"));
+        Assert.False(Find(Over + "LevelUpText").activeSelf);
+        Remote("TimeToNextLevel", 3);
+        Restart();
+        Do("wait 3.5");
+        Die();
+        level = Find(Over + "LevelUpText").GetComponent<TMPro.TextMeshProUGUI>();
+        Assert.Equal(("Level Up", Color.green), (level.text, level.color));
+        Assert.Equal((0, 1), (PlayerPrefs.GetInt("Losses"), PlayerPrefs.GetInt("Difficulty")));
+    }
+
+    [Fact]
+    public void GameUI_Advert_OnlyFromTimeUntilAd_NeverInBeta()
+    {
+        Remote("MinimumScore", 1, "TimeUntilAd", 3);
+        Play();
+        Do("wait 1");
+        Die();
+        Assert.False(Has("Advertisement"));
+        Restart();
+        Do("wait 3");
+        Die();
+        Assert.Equal(1, Count("Advertisement: Show video -> Finished"));
+        Assert.False(PopUpManager.instance.advertIsPlaying);
+        Do("tap UtilityControl isBeta true");
+        Restart();
+        Do("wait 3");
+        Die();
+        Assert.Equal(1, Count("Advertisement"));
+    }
+
+    [Fact]
+    public void GameUI_Rating_AfterPlaysToRating_UnlessRatedOrBeta()
+    {
+        Remote("PlaysToRating", 2);
+        Play();
+        Die();
+        Assert.False(Open("RatingPopUp"));
+        Assert.Equal(1, PlayerPrefs.GetInt("PlaysUntilRating"));
+        Restart();
+        Die();
+        Assert.True(Open("RatingPopUp"));
+        Do("tap UICanvas/RatingPopUp/CancelButton CancelRating");
+        PlayerPrefs.SetInt("RatedGame", 1);
+        for (int i = 0; i < 2; i++)
+        {
+            Restart();
+            Die();
+            Assert.False(Open("RatingPopUp"));
+        }
+        PlayerPrefs.SetInt("RatedGame", 0);
+        Do("tap UtilityControl isBeta true");
+        for (int i = 0; i < 2; i++)
+        {
+            Restart();
+            Die();
+            Assert.False(Open("RatingPopUp"));
+        }
+    }
+
+    [Fact]
+    public void GameUI_RestartSurvival_EachServerAnswer()
+    {
+        Refused();
+        Assert.True(Open("SurvivalAttemptedPopUp"));
+        Do("tap UICanvas/SurvivalAttemptedPopUp/CloseButton DestroyPopUp", "tap UtilityControl isBeta true");
+        Restart();
+        Assert.True(Open("SurvivalAttemptedBetaPopUp"));
+        Assert.False(Open("SurvivalAttemptedPopUp"));
+        Do("tap UICanvas/SurvivalAttemptedBetaPopUp/CloseButton DestroyPopUp", "tap UtilityControl isBeta false");
+        new LogEventRequest_resetSurvivalMode().Send(r => { });
+        Restart();
+        Assert.Equal("game", Scene);
+        Assert.False(Find("UICanvas/GameOverButtons").activeSelf);
+        Assert.Equal(GameMode.Survival, UtilityControl.instance.currentGameMode);
+        Die();
+        GS.Disconnect();
+        Restart();
+        Assert.True(Open("NoConnectionPopUp"));
+        Assert.True(Find("UICanvas/GameOverButtons").activeSelf);
+    }
+
+    [Fact]
+    public void Obstacles_SpikeSide_FromTriggerStatus_AgainstLastStatus()
+    {
+        Remote("EasySpikeDelay", 1, "EasyWindChance", -1);
+        Play();
+        Ball(2);
+        Do("wait 0.7");
+        GameObject first = Assert.Single(Live("Spike"));
+        Assert.True(first.transform.position.x > 2.8f && first.GetComponent<SpriteRenderer>().flipX);
+        Do("wait 1");
+        Assert.Single(Live("Spike"));
+        Do("wait 1");
+        Assert.Equal(2, Live("Spike").Count);
+        Ball(-2);
+        Do("wait 1");
+        GameObject left = Live("Spike")[2];
+        Assert.True(left.transform.position.x < -2.8f && !left.GetComponent<SpriteRenderer>().flipX);
+        Ball(0);
+        Do("wait 2");
+        Assert.Equal(3, Live("Spike").Count);
+    }
+
+    [Fact]
+    public void Obstacles_WindChance_PerDifficulty()
+    {
+        string[] keys = { "EasyWindChance", "MediumWindChance", "HardWindChance" };
+        for (int d = 0; d < 3; d++)
+        {
+            foreach (bool on in new[] { true, false })
+            {
+                List<object> remote = new List<object> { "TimeToNextLevel", 100, "EasySpikeDelay", 1, "MediumSpikeDelay", 1, "HardSpikeDelay", 1 };
+                for (int k = 0; k < 3; k++)
+                    remote.AddRange(new object[] { keys[k], (k == d) == on ? 100 : -1 });
+                Game(d, remote.ToArray());
+                Do("wait 4");
+                Assert.Empty(Live("WindZone"));
+                Do("wait 3");
+                Assert.Equal(on, Live("WindZone").Any());
+            }
+        }
+    }
+
+    [Fact]
+    public void Obstacles_Difficulty_MediumThenHard_SavedOnlyWhenAdaptive()
+    {
+        Remote("TimeToNextLevel", 2);
+        Play();
+        Do("wait 1.7");
+        Assert.Equal((1, "medium"), (PlayerPrefs.GetInt("Difficulty"), Sprite("UICanvas/DifficultyImage")));
+        Do("wait 2");
+        Assert.Equal((2, "hard"), (PlayerPrefs.GetInt("Difficulty"), Sprite("UICanvas/DifficultyImage")));
+        Assert.Contains("Level3", Me.Achievements);
+
+        Boot(null);
+        Remote("TimeToNextLevel", 2);
+        Play();
+        Do("tap ObstacleManager disableAdaptiveDifficulty true", "wait 3.7");
+        Assert.Equal("hard", Sprite("UICanvas/DifficultyImage"));
+        Assert.False(PlayerPrefs.HasKey("Difficulty"));
+    }
+
+    [Fact]
+    public void Coins_ColumnsBiasedToSideWithMoreSpikes()
+    {
+        foreach (int side in new[] { -1, 1, 0 })
+        {
+            Boot(null);
+            Remote("EasySpikeDelay", 0.5, "CoinSpawnDelay", 3, "EasyWindChance", -1);
+            Play();
+            Ball(side * 2);
+            Do("wait 2.7");
+            int rounds = 0;
+            for (int r = 0; r < 12; r++)
+            {
+                List<int> cols = Live("Coin").Select(c => Math.Sign(Math.Round(c.transform.position.x))).Distinct().ToList();
+                Hide("Coin", "Spike");
+                Do("wait 3");
+                if (cols.Count == 0)
+                    continue;
+                rounds++;
+                if (side == 0)
+                    Assert.Contains(0, cols);
+                else
+                    Assert.True(cols.Contains(side) || !cols.Contains(-side), "column on the side with fewer spikes alone");
+                Assert.True(side == 0 || cols.Count < 3);
+            }
+            Assert.True(rounds > 0);
+        }
+    }
+
+    [Fact]
+    public void Bubbles_NeverSamePlaceTwice_NoneWithDisableBG()
+    {
+        Play();
+        List<float> xs = new List<float>();
+        for (int i = 0; i < 20; i++)
+        {
+            xs.Add(Assert.Single(Live("Bubble")).transform.position.x);
+            Hide("Bubble");
+            Do("wait 1");
+        }
+        Assert.All(xs.Zip(xs.Skip(1)), p => Assert.NotEqual(p.First, p.Second));
+        Assert.Equal(3, xs.Distinct().Count());
+
+        Boot(() => PlayerPrefs.SetInt("DisableBG", 1));
+        Play();
+        Do("wait 3");
+        Assert.Empty(Live("Bubble"));
+    }
+
+    [Fact]
+    public void SurvivalPopUp_CountdownToUtcMidnight_AnyTimeZone()
+    {
+        string tz = Environment.GetEnvironmentVariable("TZ");
+        try
+        {
+            Refused();
+            foreach (string zone in new[] { "America/New_York", "Asia/Tokyo" })
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+                Assert.NotEqual(TimeSpan.Zero, TimeZoneInfo.Local.BaseUtcOffset);
+                Host.Frame();
+                TimeSpan left = TimeSpan.Parse(Text("UICanvas/SurvivalAttemptedPopUp/TimeText"));
+                DateTime now = DateTime.UtcNow;
+                Assert.InRange((now.Date.AddDays(1) - now - left).TotalSeconds, -2, 2);
+            }
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", tz);
+            TimeZoneInfo.ClearCachedData();
+        }
+    }
+
+    [Fact]
+    public void GameStatus_OnePausePopUp_ResumeAllowsNextPause_NoPauseAfterGameOver()
+    {
+        Play();
+        Do("focus off");
+        Assert.Single(Find("UICanvas").transform.Cast<Transform>(), t => t.name == "PausePopUp");
+        Do("focus on", "tap UICanvas/PausePopUp/ResumeButton DestroyPopUp");
+        Assert.Equal(GameStatus.Playing, GameStatusManager.instance.CurrentStatus);
+        Do("focus off");
+        Assert.True(Open("PausePopUp"));
+        Assert.Equal(GameStatus.Paused, GameStatusManager.instance.CurrentStatus);
+        Do("focus on", "tap UICanvas/PausePopUp/ResumeButton DestroyPopUp");
+        Die();
+        Do("focus off");
+        Assert.False(Open("PausePopUp"));
+        Assert.Equal((1f, GameStatus.GameOver), (Time.timeScale, GameStatusManager.instance.CurrentStatus));
     }
 }
