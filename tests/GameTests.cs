@@ -55,7 +55,7 @@ public class GameTests : World
     [Fact]
     public void J12_Spawning_SpikesOnBallSide_Wind_Coins_Bubbles_LevelUp_Stop()
     {
-        Remote("TimeToNextLevel", 7, "EasySpikeDelay", 1, "EasyWindChance", 100, "CoinSpawnDelay", 2);
+        Remote("TimeToNextLevel", 7, "EasySpikeDelay", 1, "EasyWindChance", 100, "CoinSpawnDelay", 1);
         Play();
         Ball(-2);
         Do("wait 6.4");
