@@ -34,7 +34,6 @@ namespace GameSparks.Api.Responses
 	{
 		public AuthenticationResponse(GSData data) : base(data) { }
 		public string UserId => response.GetString("userId");
-		public string DisplayName => response.GetString("displayName");
 		public bool? NewPlayer => response.GetBoolean("newPlayer");
 	}
 

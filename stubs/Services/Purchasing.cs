@@ -10,8 +10,7 @@ namespace UnityEngine.Purchasing
     {
         NotSpecified,
         GooglePlay,
-        AmazonAppStore,
-        AppleAppStore
+        AmazonAppStore
     }
 
     public enum ProductType
@@ -134,8 +133,6 @@ namespace UnityEngine.Purchasing
     public interface IStoreListener
     {
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-        void OnInitializeFailed(InitializationFailureReason error);
-        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
         void OnPurchaseFailed(Product i, PurchaseFailureReason p);
     }
 

@@ -21,8 +21,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => base.GetHashCode();
 
-        public override string ToString() => name + " (" + GetType().FullName + ")";
-
         internal Object Copy() => (Object)MemberwiseClone();
 
         //done at the end of the frame

@@ -115,8 +115,6 @@ namespace UnityEngine
             }
 
             public Color startColor { get => system.color; set => system.color = value; }
-
-            public float duration { get => system.duration; set => system.duration = value; }
         }
 
         Color color = Color.white;
@@ -145,8 +143,6 @@ namespace UnityEngine
         public bool mute { get; set; }
 
         public float volume { get; set; } = 1f;
-
-        public AudioClip clip { get; set; }
 
         public bool isPlaying { get; private set; }
 

@@ -17,8 +17,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public struct Scene
@@ -36,8 +35,6 @@ namespace UnityEngine.SceneManagement
 
         //done at the end of the frame
         public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName);
-
-        public static void LoadScene(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex);
 
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(Host.SceneIndex(sceneName));
 

@@ -9,8 +9,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
 
-        public static float time => (float)Host.now;
-
         public static float timeScale { get; set; } = 1f;
 
         public static float timeSinceLevelLoad => (float)Host.sinceLoad;
@@ -84,7 +82,6 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 
