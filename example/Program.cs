@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 using System.Text;
 using TMPro;
 using UnityEngine;
@@ -73,6 +72,11 @@ public static class Commands
                 Host.SetFocus(rest == "on");
                 Host.Frame();
                 break;
+            case "remote" when words.Length >= 3:
+                // as the remote-config service does: a new value, then the update
+                RemoteSettings.Set(words[1], words[2]);
+                RemoteSettings.ForceUpdate();
+                break;
             case "show":
                 Show(rest);
                 break;
@@ -114,6 +118,8 @@ public static class Commands
         }
         if (EventSystem.current != null)
             EventSystem.current.SetSelectedGameObject(go);
+        // "" stands for empty text
+        arg = arg == "\"\"" ? "" : arg;
         for (Transform t = go.transform; t != null; t = t.parent)
         {
             List<object> targets = new List<object>(t.gameObject.GetComponents<Component>());
@@ -145,7 +151,8 @@ public static class Commands
             }
             catch (TargetInvocationException e)
             {
-                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                // logged as Unity logs a handler's error; the frame still runs
+                Console.WriteLine(e.InnerException);
             }
             return true;
         }

@@ -79,7 +79,7 @@ public static class Scenes
             "LeaderboardsButton", "TrophiesButton", "WebsiteButton", "FacebookButton", "TwitterButton");
 
         menu.credits = Panel(canvas, "Credits");
-        Tmp(menu.credits, "CreditsText", "Balls\nDesign, code and art: the studio\nMusic and sounds: the studio");
+        Tmp(menu.credits, "CreditsText", "Credits\nDesign, code and art: the studio\nMusic and sounds: the studio");
 
         menu.options = Panel(canvas, "Options");
         Options(menu.options);
@@ -216,7 +216,7 @@ public static class Scenes
                 break;
             case PopUpType.RatingPopUp:
                 popUp.AddComponent<RatingPopUpControl>();
-                Tmp(popUp, "Text", "Enjoying Balls? Rate it on the store!");
+                Tmp(popUp, "Text", "Enjoying the game? Rate it on the store!");
                 Buttons(popUp, "RateButton", "CancelButton");
                 break;
             case PopUpType.GameModePopUp:
@@ -235,8 +235,6 @@ public static class Scenes
                 popUp.AddComponent<PopUpControl>();
                 Tmp(popUp, "Text", type == PopUpType.FirstTimePopUp ? "First time? Learn how to play first."
                     : type == PopUpType.NoConnectionPopUp ? "No connection to the game's server." : "Not available in this version.");
-                if (type == PopUpType.FirstTimePopUp)
-                    Buttons(popUp, "InstructionsButton");
                 Buttons(popUp, "CloseButton");
                 break;
         }

@@ -14,5 +14,6 @@ public class CustomiseBallPanelControl : MonoBehaviour
         CurrentTrailColor = PlayerPrefs.GetInt("TrailColor", 0);
         trailColorButton.image.color = ColorManager.GetColor((Colors)CurrentTrailColor);
         trailImage.color = ColorManager.GetColor((Colors)CurrentTrailColor);
+        trailColorButton.transform.Find("RandomTextPro").gameObject.SetActive(CurrentTrailColor == 0);
     }
 }

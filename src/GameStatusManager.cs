@@ -136,7 +136,7 @@ public class GameStatusManager : MonoBehaviour
 
         RespawnBall();
         ObstacleManager.instance.StartCoroutines();
-        StartCoroutine(CoinManager.instance.ChooseCoinLocations());
+        CoinManager.instance.StartCoroutine(CoinManager.instance.ChooseCoinLocations());
         BubbleManager.instance.StartCoroutines();
         CameraScroll.instance.changeScroll();
         BackgroundScroll bgScroll = Camera.main.GetComponentInChildren<BackgroundScroll>();

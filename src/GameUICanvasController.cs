@@ -293,6 +293,8 @@ public class GameUICanvasController : ManagedBehaviour
         PostSurvivalScore(ScoreManager.instance.getScore());
 
         leaderboard.GetComponent<LeaderboardScript>().GetLeaderboard();
+
+        StartCoroutine(StopRecording());
     }
 
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public class PopUpManager : MonoBehaviour
 {
@@ -28,6 +29,9 @@ public class PopUpManager : MonoBehaviour
         }
 
         DontDestroyOnLoad(this);
+
+        //an open pop-up is destroyed with its scene
+        SceneManager.sceneLoaded += (scene, mode) => popUpOpen = false;
     }
 
     public void SetPopUpCanvas(Transform canvas)

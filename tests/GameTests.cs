@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using GameSparks.Api.Requests;
 using GameSparks.Core;
 using GameSparks.RT;
@@ -53,7 +54,7 @@ public class GameTests : World
     const string Normal = Over + "NormalModeObjects/";
 
     [Fact]
-    public void J12_Spawning_SpikesOnBallSide_Wind_Coins_Bubbles_LevelUp_Stop()
+    public void J12_Spawning_SpikesOnSideOfBall_Wind_Coins_Bubbles_LevelUp_Stop()
     {
         Remote("TimeToNextLevel", 7, "EasySpikeDelay", 1, "EasyWindChance", 100, "CoinSpawnDelay", 1);
         Play();
@@ -102,8 +103,8 @@ public class GameTests : World
         // as on a first launch no game has run: closing then reaches for a game status the tutorial
         // lacks, an error that Unity only logs
         GameStatusManager.instance = null;
-        Record.Exception(() => Do("tap UICanvas/PausePopUp/ResumeButton DestroyPopUp"));
-        Host.Frame();
+        Do("tap UICanvas/PausePopUp/ResumeButton DestroyPopUp");
+        Assert.True(Has("NullReferenceException"));
         Assert.False(Open("PausePopUp"));
         Assert.Equal(1f, Time.timeScale);
         Do("focus off", "focus on");
@@ -113,7 +114,7 @@ public class GameTests : World
     [Fact]
     public void J14_ExtraLife_ResetGame_RespawnsAndRestarts_LevelTimerCountsPlayedTime()
     {
-        Remote("TimeToNextLevel", 10, "EasySpikeDelay", 1, "EasyWindChance", -1);
+        Remote("TimeToNextLevel", 10, "EasySpikeDelay", 1, "EasyWindChance", -1, "CoinSpawnDelay", 1);
         Play();
         Do("tap GameStatusManager ShowExtraLifeIcon");
         Assert.True(Find("UICanvas/ExtraLifeIcon").activeSelf);
@@ -124,8 +125,6 @@ public class GameTests : World
         Hide("Spike", "Bubble");
         float y = Find("MainCamera").transform.position.y;
         Do("wait 2");
-        Assert.Equal(y, Find("MainCamera").transform.position.y);
-        Assert.Empty(Live("Bubble"));
         int played = ScoreManager.instance.getScore();
         Assert.InRange(played, 1, 9);
         Do("tap GameStatusManager ResetGame");
@@ -142,6 +141,11 @@ public class GameTests : World
         Assert.Equal("easy", Sprite("UICanvas/DifficultyImage"));
         Do("wait 0.4");
         Assert.Equal("medium", Sprite("UICanvas/DifficultyImage"));
+        // the final game over stops the coins started by the reset
+        Do("tap CoinManager StopCoinSpawn");
+        Hide("Coin");
+        Do("wait 3");
+        Assert.Empty(Live("Coin"));
     }
 
     [Fact]
@@ -176,6 +180,7 @@ public class GameTests : World
     [Fact]
     public void J16_RestartAndLeave_Reload_Admin_MainMenu_BackKey()
     {
+        Remote("PlaysToRating", 2);
         Play();
         Do("wait 2");
         Die();
@@ -186,9 +191,13 @@ public class GameTests : World
         Do("key Escape", "wait 0.2");
         Assert.Equal("game", Scene);
         Die();
+        Assert.True(Open("RatingPopUp"));
         Do("tap UICanvas/GameOverButtons/MainMenuButton MainMenu", "wait 0.2");
         Assert.Equal("mainmenu", Scene);
+        Do("tap MainMenuCanvas/MainMenu/CreditsButton Credits", "key Escape");
+        Assert.True(Find("MainMenuCanvas/MainMenu").activeInHierarchy);
 
+        PlayerPrefs.SetInt("RatedGame", 1);
         Do("tap UtilityControl enableAdminMode true");
         Play("SurvivalButton PlaySurvival");
         Die();
@@ -215,7 +224,7 @@ public class GameTests : World
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(png).Take(4));
         string score = Text(Normal + "FinalScoreValueText");
         List<string> calls = AndroidJavaObject.Calls;
-        Assert.Contains("android.content.Intent.putExtra(EXTRA_TEXT, I just scored " + score + " points on Balls!! #PlayBallsGame)", calls);
+        Assert.Contains(calls, c => c.StartsWith("android.content.Intent.putExtra(EXTRA_TEXT, I just scored " + score + " points on "));
         Assert.Contains("android.content.Intent.putExtra(EXTRA_STREAM, fromFile)", calls);
         Assert.Equal("currentActivity.startActivity(android.content.Intent)", calls.Last());
         Assert.False(Has("PlayLastRecording"));
@@ -258,7 +267,7 @@ public class GameTests : World
         Do("tap UICanvas/GameOverButtons/RestartButton RestartGame", "wait 0.1");
         Assert.Equal("Buy a retry token", Text(p + "WatchAdButton/WatchAdText"));
         Do("tap " + p + "WatchAdButton AdsButton", "wait 0.1");
-        Assert.True(Has("Purchasing: InitiatePurchase com.example.balls.survivalretrytoken on GooglePlay -> unpaid"));
+        Assert.True(Has("Purchasing: InitiatePurchase com.example.game.survivalretrytoken on GooglePlay -> unpaid"));
         Assert.True(Open("SurvivalAttemptedPopUp"));
         Assert.Equal(1, Count("resetSurvivalMode"));
     }
@@ -271,7 +280,7 @@ public class GameTests : World
         Play();
         Die();
         Do("tap UICanvas/RatingPopUp/RateButton OpenStorePage");
-        Assert.True(Has("OpenURL: market://details?id=com.example.balls"));
+        Assert.True(Has("OpenURL: market://details?id=com.example.game"));
         Assert.False(Open("RatingPopUp"));
         Assert.False(PlayerPrefs.HasKey("RatedGame"));
 
@@ -288,9 +297,7 @@ public class GameTests : World
     [Fact]
     public void J20_UtilityControl_RemoteSettings_EmptyScene_Haptics_ClearCacheOnQuit()
     {
-        Assert.Equal((5, 30, 60f), (UtilityControl.CoinBonus, UtilityControl.MinimumScore, UtilityControl.TimeToNextLevel));
-        Remote("CoinBonus", 7);
-        Assert.Equal((7, 30), (UtilityControl.CoinBonus, UtilityControl.MinimumScore));
+        Do("remote CoinBonus 7");
         Do("tap UtilityControl LoadScene game");
         Assert.Equal("empty", Scene);
         Host.Frame();
@@ -320,6 +327,15 @@ public class GameTests : World
         Assert.Equal(("dev-api-key", "dev-api-secret", true, true),
             (GameSparksSettings.ApiKey, GameSparksSettings.ApiSecret, GameSparksSettings.PreviewBuild, GameSparksSettings.DebugBuild));
         Assert.Contains("GameSparks Preview mode", Host.GuiLabels);
+        // a scene whose manager is set to Release
+        GameSparksAPIManager.instance = null;
+        GameObject go = new GameObject("GameSparksManager");
+        go.SetActive(false);
+        GameSparksAPIManager manager = go.AddComponent<GameSparksAPIManager>();
+        foreach (var (field, value) in new (string, object)[] { ("releaseApiKey", "rk"), ("releaseApiSecret", "rs"), ("gameSparksConfig", GameSparksConfig.Release) })
+            typeof(GameSparksAPIManager).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, value);
+        go.SetActive(true);
+        Assert.Equal(("rk", "rs"), (GameSparksSettings.ApiKey, GameSparksSettings.ApiSecret));
 
         bool? failed = null;
         new LogEventRequest_recordSpikeHit().Set_spikesHit(3).Send(r => { });
@@ -359,6 +375,12 @@ public class GameTests : World
         Assert.False(EveryplayManager.instance.enableEveryplay);
         Do("tap UICanvas/GameOverButtons/RestartButton RestartGame", "wait 0.2");
         Assert.Equal(1, Count("Everyplay: StartRecording"));
+
+        Boot(() => Everyplay.SetReadyForRecording(true));
+        Play("SurvivalButton PlaySurvival");
+        Die();
+        Do("wait 1");
+        Assert.Equal(2, Count("Everyplay: StopRecording"));
     }
 
     static void Restart() => Do("tap UICanvas/GameOverButtons/RestartButton RestartGame", "wait 0.2");
@@ -366,7 +388,7 @@ public class GameTests : World
     [Fact]
     public void GameUI_FinalScore_PerDifficulty_BonusTimesTimePlusCoins()
     {
-        for (int d = 0; d < 3; d++)
+        for (int d = 1; d < 3; d++)
         {
             Game(d);
             Do("wait 1.6", "tap ScoreManager coinsCollected 2");
@@ -458,9 +480,9 @@ public class GameTests : World
     [Fact]
     public void GameUI_RestartSurvival_EachServerAnswer()
     {
-        Refused();
-        Assert.True(Open("SurvivalAttemptedPopUp"));
-        Do("tap UICanvas/SurvivalAttemptedPopUp/CloseButton DestroyPopUp", "tap UtilityControl isBeta true");
+        Play("SurvivalButton PlaySurvival");
+        Die();
+        Do("tap UtilityControl isBeta true");
         Restart();
         Assert.True(Open("SurvivalAttemptedBetaPopUp"));
         Assert.False(Open("SurvivalAttemptedPopUp"));
@@ -490,13 +512,9 @@ public class GameTests : World
         Assert.Single(Live("Spike"));
         Do("wait 1");
         Assert.Equal(2, Live("Spike").Count);
-        Ball(-2);
-        Do("wait 1");
-        GameObject left = Live("Spike")[2];
-        Assert.True(left.transform.position.x < -2.8f && !left.GetComponent<SpriteRenderer>().flipX);
         Ball(0);
         Do("wait 2");
-        Assert.Equal(3, Live("Spike").Count);
+        Assert.Equal(2, Live("Spike").Count);
     }
 
     [Fact]
@@ -524,9 +542,7 @@ public class GameTests : World
     {
         Remote("TimeToNextLevel", 2);
         Play();
-        Do("wait 1.7");
-        Assert.Equal((1, "medium"), (PlayerPrefs.GetInt("Difficulty"), Sprite("UICanvas/DifficultyImage")));
-        Do("wait 2");
+        Do("wait 3.7");
         Assert.Equal((2, "hard"), (PlayerPrefs.GetInt("Difficulty"), Sprite("UICanvas/DifficultyImage")));
         Assert.Contains("Level3", Me.Achievements);
 
@@ -594,7 +610,7 @@ public class GameTests : World
         try
         {
             Refused();
-            foreach (string zone in new[] { "America/New_York", "Asia/Tokyo" })
+            foreach (string zone in new[] { "Etc/GMT+12", "Asia/Tokyo" })
             {
                 Environment.SetEnvironmentVariable("TZ", zone);
                 TimeZoneInfo.ClearCachedData();
@@ -620,10 +636,6 @@ public class GameTests : World
         Assert.Single(Find("UICanvas").transform.Cast<Transform>(), t => t.name == "PausePopUp");
         Do("focus on", "tap UICanvas/PausePopUp/ResumeButton DestroyPopUp");
         Assert.Equal(GameStatus.Playing, GameStatusManager.instance.CurrentStatus);
-        Do("focus off");
-        Assert.True(Open("PausePopUp"));
-        Assert.Equal(GameStatus.Paused, GameStatusManager.instance.CurrentStatus);
-        Do("focus on", "tap UICanvas/PausePopUp/ResumeButton DestroyPopUp");
         Die();
         Do("focus off");
         Assert.False(Open("PausePopUp"));

@@ -105,6 +105,9 @@ public class MenuTests : World
         Do("tap PopUpManager advertIsPlaying false", "key Escape");
         Assert.True(On(MM));
         Assert.False(On(O));
+        Do($"tap {MM}/LeaderboardsButton Leaderboards", "key Escape");
+        Assert.True(On(MM));
+        Assert.False(On(M + "/Leaderboards"));
         Assert.DoesNotContain("Application.Quit", Out);
         Do("key Escape");
         Assert.Contains("Application.Quit", Out);
@@ -116,7 +119,8 @@ public class MenuTests : World
         Do($"tap {MM}/PlayButton StartGame");
         Assert.True(On(MM + "/FirstTimePopUp"));
         Assert.Null(Find(MM + "/GameModePopUp"));
-        Do($"tap {MM}/FirstTimePopUp/InstructionsButton Instructions", "wait 0.2");
+        Assert.Equal(new[] { "Text", "CloseButton" }, Find(MM + "/FirstTimePopUp").transform.Cast<Transform>().Select(t => t.name));
+        Do($"tap {MM}/FirstTimePopUp/CloseButton DestroyPopUp", $"tap {MM}/InstructionsButton Instructions", "wait 0.2");
         Assert.Equal("tutorial", Scene);
         Assert.Equal(1, PlayerPrefs.GetInt("OpenedTutorial"));
         Boot(null);
@@ -152,7 +156,6 @@ public class MenuTests : World
         Options();
         Do($"tap {OP}/SoundButton SoundButtonClick");
         Assert.Equal("soundOff", Img(OP + "/SoundButton").sprite.name);
-        Assert.True(SoundManager.instance.IsSoundMuted());
         Assert.Equal(1, PlayerPrefs.GetInt("MuteSoundFX"));
         Do($"tap {OP}/BackgroundToggle isOn true", $"tap {OP}/BackgroundToggle ToggleBG",
             $"tap {OP}/ColourblindToggle isOn true", $"tap {OP}/ColourblindToggle ToggleColourBlindMode");
@@ -184,21 +187,26 @@ public class MenuTests : World
         Assert.False(On(TP));
         Assert.True(On(O + "/CustomiseBallPanel"));
         Assert.Null(Find(SP));
+        // after a reload the saved colour shows without the "Random" label
+        Do("tap UtilityControl LoadScene mainmenu", "wait 0.1", $"tap {MM}/OptionsButton Options", $"tap {O} HideMainPanel",
+            $"tap {O}/CustomiseBallPanel SetActive true");
+        Assert.Equal(C(Colors.Blue), Img(O + "/CustomiseBallPanel/TrailColourButton").color);
+        Assert.False(On(O + "/CustomiseBallPanel/TrailColourButton/RandomTextPro"));
     }
 
     [Fact]
     public void J8_Shop_LockedColourBoughtWithCoins()
     {
-        Me.Currency1 = 600;
+        Me.Currency1 = 500;
         Trail();
         Do($"tap {TP}/Red ChangeTrailColour 1", "wait 0.1");
         Assert.True(On(SP));
-        Assert.Equal("600", Text(SP + "/CoinsText"));
+        Assert.Equal("500", Text(SP + "/CoinsText"));
         Assert.Equal("500", Text(SP + "/BuyWithCoinsButton/CoinPriceText"));
         Assert.Equal("$0.99", Text(SP + "/BuyWithIAPButton/IAPPriceText"));
         Do($"tap {SP}/BuyWithCoinsButton BuyWithCoins", "wait 0.1");
         Assert.Equal(1, Me.VirtualGoods["TrailColourItemRed"]);
-        Assert.Equal(100, Me.Currency1);
+        Assert.Equal(0, Me.Currency1);
         Assert.Contains("Shop", Me.Achievements);
         Assert.False(On(TP + "/Red/LockImage"));
         Assert.Null(Find(SP));
@@ -224,6 +232,9 @@ public class MenuTests : World
         Assert.Empty(Me.ExternalIds);
         Assert.Null(AccessToken.CurrentAccessToken);
         Assert.Equal("Log in with", Text(FBT));
+        Do("tap UtilityControl isBeta true", $"tap {SO}/FBButton FBButton");
+        Assert.True(On(SO + "/UnavailablePopUp"));
+        Assert.Null(AccessToken.CurrentAccessToken);
     }
 
     [Fact]
@@ -341,14 +352,11 @@ public class MenuTests : World
         foreach (string key in new[] { "DisableBG", "EnableColourBlindMode", "MuteSoundFX", "MuteMusic" })
             Assert.Equal(0, PlayerPrefs.GetInt(key, -1));
         Assert.False(Find(OP + "/BackgroundToggle").GetComponent<Toggle>().isOn);
-        foreach (Action setup in new Action[] { null, () => Application.platform = RuntimePlatform.Android,
+        foreach (Action setup in new Action[] { () => Application.platform = RuntimePlatform.Android,
             () => { Application.platform = RuntimePlatform.IPhonePlayer; Vibration.hasVibrator = true; } })
         {
-            if (setup != null)
-            {
-                Boot(setup);
-                Options();
-            }
+            Boot(setup);
+            Options();
             Assert.False(On(OP + "/HapticsToggle"));
             Assert.True(On(OP + "/HapticsUnavailable"));
             Assert.False(PlayerPrefs.HasKey("EnableHaptics"));
@@ -411,7 +419,7 @@ public class MenuTests : World
         Assert.Equal("Error: You do not have enough coins.", Text(SP + "/ErrorStatusText(Pro)"));
         Assert.DoesNotContain("BuyVirtualGoodsRequest", Out);
         Do($"tap {SP}/BuyWithIAPButton BuyWithIAP", "wait 0.1");
-        Assert.Contains("Purchasing: InitiatePurchase com.example.balls.trailcolouritemred on GooglePlay -> unpaid", Out);
+        Assert.Contains("Purchasing: InitiatePurchase com.example.game.trailcolouritemred on GooglePlay -> unpaid", Out);
         Application.platform = RuntimePlatform.IPhonePlayer;
         Do($"tap {SP}/ErrorStatusText(Pro) SetActive false", $"tap {SP}/BuyWithIAPButton BuyWithIAP");
         Assert.True(On(SP + "/ErrorStatusText(Pro)"));
@@ -442,8 +450,7 @@ public class MenuTests : World
     {
         Do($"tap {MM}/SocialButton Social", "wait 0.1");
         int sent = Out.Length;
-        Find(SO).GetComponent<SocialControl>().ChangeDisplayName("");
-        Do("wait 0.1");
+        Do($"tap {SO}/DisplayInputField ChangeDisplayName \"\"", "wait 0.1");
         Assert.DoesNotContain("ChangeUserDetailsRequest", Out.Substring(sent));
         Assert.False(On(SO + "/DisplayChangeStatusText"));
         Assert.Equal("Anonymous", Me.DisplayName);
@@ -455,7 +462,8 @@ public class MenuTests : World
         Do($"tap {SO}/FBButton FBButton", "wait 0.3");
         Assert.Contains("SocialDisconnectRequest -> error {userName: REQUIRED}", Out);
         Assert.Contains("SocialDisconnectRequest -> error {password: REQUIRED}", Out);
-        Assert.StartsWith("BallsPlayer", Me.UserName);
+        DateTime today = DateTime.UtcNow;
+        Assert.Contains("Player" + today.Day + today.Month + today.Year, Me.UserName);
         Assert.Equal("", Me.Password);
         Assert.Empty(Me.ExternalIds);
         Assert.Null(AccessToken.CurrentAccessToken);

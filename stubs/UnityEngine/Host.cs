@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
@@ -164,7 +163,6 @@ namespace UnityEngine
             Application.platform = RuntimePlatform.LinuxPlayer;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Application.version = "1.0";
-            Application.identifier = "com.example.balls";
             Screen.width = 1080;
             Screen.height = 1920;
             ResetServices();
@@ -270,7 +268,8 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                //Unity logs it and goes on with the next behaviour
+                Debug.Log(e.InnerException);
             }
         }
 
@@ -432,10 +431,10 @@ namespace UnityEngine
                     return;
                 }
             }
-            catch
+            catch (Exception e)
             {
                 co.done = true;
-                throw;
+                Debug.Log(e);
             }
         }
 

@@ -89,7 +89,7 @@ namespace UnityEngine
     {
         public static string version { get; set; } = "1.0";
 
-        public static string identifier { get; set; } = "com.example.balls";
+        public static string identifier { get; set; } = "com.example.game";
 
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 
