@@ -437,7 +437,7 @@ public static class Scenes
         return component.gameObject;
     }
 
-    static void Set(object target, string field, object value)
+    public static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using GameSparks.Api.Requests;
 using GameSparks.Core;
 using GameSparks.RT;
@@ -333,7 +332,7 @@ public class GameTests : World
         go.SetActive(false);
         GameSparksAPIManager manager = go.AddComponent<GameSparksAPIManager>();
         foreach (var (field, value) in new (string, object)[] { ("releaseApiKey", "rk"), ("releaseApiSecret", "rs"), ("gameSparksConfig", GameSparksConfig.Release) })
-            typeof(GameSparksAPIManager).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, value);
+            Scenes.Set(manager, field, value);
         go.SetActive(true);
         Assert.Equal(("rk", "rs"), (GameSparksSettings.ApiKey, GameSparksSettings.ApiSecret));
 
