@@ -32,6 +32,6 @@ public class ColorManager : MonoBehaviour
 
     public static void setTrailColor(Colors newColor)
     {
-        PlayerPrefs.SetInt("BallColor", newColor.GetHashCode());
+        PlayerPrefs.SetInt("TrailColor", newColor.GetHashCode());
     }
 }

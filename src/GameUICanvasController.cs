@@ -68,7 +68,7 @@ public class GameUICanvasController : ManagedBehaviour
 	private void Awake()
 	{
 
-        numberOfTips = tipsFile.text.Split('\n');
+        numberOfTips = tipsFile.text.Split(new[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
 
         normalModeObjects.SetActive(false);
         survivalModeObjects.SetActive(false);
@@ -271,7 +271,7 @@ public class GameUICanvasController : ManagedBehaviour
                 Advertisement.Show("video", new ShowOptions { resultCallback = delegate (ShowResult result)
                 {
 
-                    if (result == ShowResult.Finished || result == ShowResult.Skipped)
+                    if (result == ShowResult.Finished || result == ShowResult.Skipped || result == ShowResult.Failed)
                     {
                         PopUpManager.instance.advertIsPlaying = false;
                     }
@@ -464,6 +464,11 @@ public class GameUICanvasController : ManagedBehaviour
 
                 }
 
+                else
+                {
+                    PopUpManager.instance.ShowPopUp(PopUpType.NoConnectionPopUp);
+                }
+
             });
 
         }
@@ -501,14 +506,16 @@ public class GameUICanvasController : ManagedBehaviour
 
         else
         {
-            FallbackShare();
+            StartCoroutine(FallbackShare());
         }
 
     }
 
     //https://forum.unity.com/threads/share-android-message-with-text-image-link.69777/#post-1871760
-    void FallbackShare()
+    IEnumerator FallbackShare()
     {
+        // The screen can only be read once the frame is drawn.
+        yield return new WaitForEndOfFrame();
 
         string playMessage = string.Empty;
 

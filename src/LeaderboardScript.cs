@@ -103,13 +103,13 @@ public class LeaderboardScript : MonoBehaviour
             {
                 // The short code is the board name plus a date suffix; for example, the 5th day of
                 // the 7th month gives a yyyyMMdd suffix ending in 0705.
-                shortCode.Append("highScoreLeaderboardDaily.day.").Append(now.ToString("yyyyMMdd"));
+                shortCode.Append("highScoreLeaderboardDaily.day.").Append(now.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
                 leaderboardTypeText.text = "Daily";
             }
             else if(currentLeaderboardType == LeaderboardType.Weekly)
             {
-                CultureInfo cultureInfo = CultureInfo.CurrentCulture;
-                // Weeks come from the current culture's calendar, with Monday as the first day and
+                CultureInfo cultureInfo = CultureInfo.InvariantCulture;
+                // Weeks come from the invariant (Gregorian) calendar, with Monday as the first day and
                 // week 1 being the week that holds 1 January. The number is padded to two digits,
                 // so week 7 appends the year and then 07.
                 int currentWeek = cultureInfo.Calendar.GetWeekOfYear(now, CalendarWeekRule.FirstDay, System.DayOfWeek.Monday);
@@ -119,7 +119,7 @@ public class LeaderboardScript : MonoBehaviour
             }
             else if(currentLeaderboardType == LeaderboardType.Monthly)
             {
-                shortCode.Append("highScoreLeaderboardMonthly.month.").Append(now.ToString("yyyyMM"));
+                shortCode.Append("highScoreLeaderboardMonthly.month.").Append(now.ToString("yyyyMM", CultureInfo.InvariantCulture));
                 leaderboardTypeText.text = "Monthly";
             }
         }

@@ -149,6 +149,11 @@ public class MainMenuUICanvasController : ManagedBehaviour
         SetDisplayName();
     }
 
+    void OnDestroy()
+    {
+        GS.GameSparksAuthenticated -= OnGSAuthentication;
+    }
+
     /// <summary>
     /// Runs on availability changes. The flag argument is ignored, and authentication state is read
     /// from GS instead.
@@ -331,6 +336,7 @@ public class MainMenuUICanvasController : ManagedBehaviour
             socialLabelPro.text = "Not Logged In";
             canAccessSocial = false;
 
+            GS.GameSparksAuthenticated -= OnGSAuthentication;
             GS.GameSparksAuthenticated += OnGSAuthentication;
         }
 

@@ -255,7 +255,7 @@ public class OptionsControl : MonoBehaviour
 
         SoundManager.instance.playClickSound();
 
-        if (!Debug.isDebugBuild && !bgToggle.isOn)
+        if (!Debug.isDebugBuild && bgToggle.isOn)
         {
             Analytics.CustomEvent("Background Disabled");
         }

@@ -8,7 +8,7 @@ public class PauseManager : MonoBehaviour
         if (!inFocus)
         {
             PauseGame();
-        } else
+        } else if (!PopUpManager.instance.popUpOpen)
         {
             ResumeGame();
         }

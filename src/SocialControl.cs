@@ -22,6 +22,10 @@ public class SocialControl : MonoBehaviour
     //Facebook Auth Token
     private string fbAuthToken = string.Empty;
 
+    //Change Display Name field and Facebook image, kept once found: Find misses them once hidden.
+    private GameObject inputField;
+    private GameObject fbImage;
+
     //Update panel when enabled
     private void OnEnable()
     {
@@ -35,7 +39,8 @@ public class SocialControl : MonoBehaviour
     private void UpdateSocialPanel()
     {
         //Reference to change Display Name field.
-        GameObject inputField = GameObject.Find("DisplayInputField");
+        inputField = inputField ?? GameObject.Find("DisplayInputField");
+        fbImage = fbImage ?? GameObject.Find("FBImage");
 
         //Check if player is authenticated
         if (GameSparks.Core.GS.Authenticated)
@@ -60,15 +65,16 @@ public class SocialControl : MonoBehaviour
 
                     facebookButtonText.text = "Error";
 
-                    GameObject.Find("FBImage").SetActive(Constants.fullBoolFalse);
+                    fbImage.SetActive(Constants.fullBoolFalse);
                 }
                 else
                 {
                     //Set display name and enable input box.
                     loggedInAsText.text = "Display Name: " + response.DisplayName;
+                    inputField.SetActive(Constants.fullBoolTrue);
 
                     //Enable facebook button.
-                    GameObject.Find("FBImage").SetActive(Constants.fullBoolTrue);
+                    fbImage.SetActive(Constants.fullBoolTrue);
 
                     //Change facebook button depending on the linked status.
                     if (response.ExternalIds != null)
@@ -126,7 +132,7 @@ public class SocialControl : MonoBehaviour
 
             facebookButtonText.text = "Error";
 
-            GameObject.Find("FBImage").SetActive(Constants.fullBoolFalse);
+            fbImage.SetActive(Constants.fullBoolFalse);
         }
 
     }

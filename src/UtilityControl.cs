@@ -97,6 +97,7 @@ public class UtilityControl : MonoBehaviour {
         else if (instance != this)
         {
             Destroy(gameObject);
+            return;
         }
 
         DontDestroyOnLoad(this);

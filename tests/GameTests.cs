@@ -107,7 +107,8 @@ public class GameTests : World
         Assert.False(Open("PausePopUp"));
         Assert.Equal(1f, Time.timeScale);
         Do("focus off", "focus on");
-        Assert.Equal(1f, Time.timeScale);
+        Assert.True(Open("PausePopUp"));
+        Assert.Equal(0f, Time.timeScale);
     }
 
     [Fact]

@@ -235,6 +235,16 @@ public class MenuTests : World
         Do("tap UtilityControl isBeta true", $"tap {SO}/FBButton FBButton");
         Assert.True(On(SO + "/UnavailablePopUp"));
         Assert.Null(AccessToken.CurrentAccessToken);
+        // opened once while the service was down, the panel hides the field and image; both come back with it
+        Do($"tap {SO}/MainMenuButton MainMenu");
+        GS.Disconnect();
+        Do($"tap {MM}/SocialButton Social");
+        Assert.False(On(SO + "/DisplayInputField"));
+        GS.Reconnect();
+        Do($"tap {SO}/MainMenuButton MainMenu", $"tap {MM}/SocialButton Social", "wait 0.1");
+        Assert.Equal("Display Name: Bob", Text(SO + "/LoggedInAsText"));
+        Assert.True(On(SO + "/DisplayInputField"));
+        Assert.True(On(SO + "/FBButton/FBImage"));
     }
 
     [Fact]
@@ -275,8 +285,10 @@ public class MenuTests : World
     [Fact]
     public void Leaderboard_ShortCodeOfEachTypeForTodayAndWrapBothWays()
     {
+        // a device whose culture has another calendar still reads the Gregorian boards
+        CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
         DateTime d = DateTime.UtcNow.Date;
-        int week = CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(d, CalendarWeekRule.FirstDay, DayOfWeek.Monday);
+        int week = CultureInfo.InvariantCulture.Calendar.GetWeekOfYear(d, CalendarWeekRule.FirstDay, DayOfWeek.Monday);
         var boards = new[] { ("All Time", "highScoreLeaderboard"),
             ("Daily", "highScoreLeaderboardDaily.day." + d.ToString("yyyyMMdd", CultureInfo.InvariantCulture)),
             ("Weekly", "highScoreLeaderboardWeekly.week." + d.Year.ToString(CultureInfo.InvariantCulture) + week.ToString("00", CultureInfo.InvariantCulture)),

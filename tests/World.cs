@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using TMPro;
 using UnityEngine;
@@ -13,6 +14,7 @@ public abstract class World : IDisposable
 {
     protected readonly StringWriter Printed = new StringWriter();
     readonly TextWriter console = Console.Out;
+    readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
     protected World()
     {
@@ -33,6 +35,7 @@ public abstract class World : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
+        CultureInfo.CurrentCulture = culture;
     }
 
     protected static void Do(params string[] commands)

@@ -136,11 +136,11 @@ namespace GameSparks.Core
                 case "postScore":
                     if (number == null) return Error("score", "REQUIRED");
                     DateTime now = DateTime.UtcNow.Date;
-                    int week = CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(now, CalendarWeekRule.FirstDay, DayOfWeek.Monday);
+                    int week = CultureInfo.InvariantCulture.Calendar.GetWeekOfYear(now, CalendarWeekRule.FirstDay, DayOfWeek.Monday);
                     Post("highScoreLeaderboard", number.Value);
-                    Post("highScoreLeaderboardDaily.day." + now.ToString("yyyyMMdd"), number.Value);
+                    Post("highScoreLeaderboardDaily.day." + now.ToString("yyyyMMdd", CultureInfo.InvariantCulture), number.Value);
                     Post("highScoreLeaderboardWeekly.week." + now.Year.ToString() + week.ToString("00"), number.Value);
-                    Post("highScoreLeaderboardMonthly.month." + now.ToString("yyyyMM"), number.Value);
+                    Post("highScoreLeaderboardMonthly.month." + now.ToString("yyyyMM", CultureInfo.InvariantCulture), number.Value);
                     return Obj();
                 case "postSurvivalScore":
                     if (number == null) return Error("score", "REQUIRED");

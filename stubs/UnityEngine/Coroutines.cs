@@ -34,6 +34,11 @@ namespace UnityEngine
         }
     }
 
+    //no renderer: the end of this frame is reached on the next step, as with null
+    public sealed class WaitForEndOfFrame : YieldInstruction
+    {
+    }
+
     public sealed class WaitUntil : IEnumerator
     {
         readonly Func<bool> predicate;
