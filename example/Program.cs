@@ -152,7 +152,7 @@ public static class Commands
             catch (TargetInvocationException e)
             {
                 // logged as Unity logs a handler's error; the frame still runs
-                Console.WriteLine(e.InnerException);
+                Debug.Log(e.InnerException);
             }
             return true;
         }
