@@ -81,11 +81,7 @@ public class LeaderboardScript : MonoBehaviour
         if(currentLeaderboardType == LeaderboardType.AllTime)
         {
             shortCode.Append("highScoreLeaderboard");
-
-            if(currentLeaderboardType == LeaderboardType.AllTime)
-            {
-                leaderboardTypeText.text = "All Time";
-            }
+            leaderboardTypeText.text = "All Time";
         }
         else if(currentLeaderboardType == LeaderboardType.Survival)
         {
@@ -135,25 +131,25 @@ public class LeaderboardScript : MonoBehaviour
         // A failed request shows the error prefab with its own default text.
         if (response.HasErrors)
         {
-            GameObject errorPrefab = Instantiate(leaderboardErrorPrefab);
-            errorPrefab.transform.SetParent(leaderboardGrid.transform, false);
-            entries.Add(errorPrefab);
+            GameObject errorRow = Instantiate(leaderboardErrorPrefab);
+            errorRow.transform.SetParent(leaderboardGrid.transform, false);
+            entries.Add(errorRow);
         }
         else
         {
             foreach (LeaderboardDataResponse._LeaderboardData entry in response.Data)
             {
-                GameObject entryPrefab = Instantiate(leaderboardEntryPrefab);
+                GameObject entryRow = Instantiate(leaderboardEntryPrefab);
 
                 // Each field is set on the fresh instance before it joins the grid; rank and score
                 // become text through string concatenation.
-                entryPrefab.GetComponent<LeaderboardEntryScript>().userID = entry.UserId;
-                entryPrefab.GetComponent<LeaderboardEntryScript>().rankString = "" + entry.Rank;
-                entryPrefab.GetComponent<LeaderboardEntryScript>().usernameString = entry.UserName;
-                entryPrefab.GetComponent<LeaderboardEntryScript>().scoreString = "" + entry.GetNumberValue("score");
+                entryRow.GetComponent<LeaderboardEntryScript>().userID = entry.UserId;
+                entryRow.GetComponent<LeaderboardEntryScript>().rankString = "" + entry.Rank;
+                entryRow.GetComponent<LeaderboardEntryScript>().usernameString = entry.UserName;
+                entryRow.GetComponent<LeaderboardEntryScript>().scoreString = "" + entry.GetNumberValue("score");
 
-                entryPrefab.transform.SetParent(leaderboardGrid.transform, false);
-                entries.Add(entryPrefab);
+                entryRow.transform.SetParent(leaderboardGrid.transform, false);
+                entries.Add(entryRow);
             }
 
             // entries was emptied when the request was sent, so this count is only the rows added
