@@ -39,20 +39,20 @@ public class MainMenuUICanvasController : ManagedBehaviour
 
     public Image gameLogo;
 
-    private OptionsControl oControl;
+    private OptionsControl optionsControl;
 
     /// <summary>
     /// Holds the scene load started by StartGameAsync, whose activation stays off until
     /// allowSceneActivation is set true on it.
     /// </summary>
-    private AsyncOperation ao;
+    private AsyncOperation startGameOperation;
 
     void Awake()
     {
 
         buildLabelValueTextPro.text = Application.version;
 
-        oControl = options.GetComponent<OptionsControl>();
+        optionsControl = options.GetComponent<OptionsControl>();
 
         // When the service is already available, this handler isn't added, and sign-in state is
         // read later in MainMenu().
@@ -84,13 +84,13 @@ public class MainMenuUICanvasController : ManagedBehaviour
     {
         yield return null;
 
-        ao = SceneManager.LoadSceneAsync("game");
+        startGameOperation = SceneManager.LoadSceneAsync("game");
         // With activation off, Unity stops the load short of completion and isDone stays false.
-        // The loop below therefore keeps yielding until allowSceneActivation is set true through
-        // ao.
-        ao.allowSceneActivation = false;
+        // The loop below therefore keeps yielding until allowSceneActivation is set true on
+        // startGameOperation.
+        startGameOperation.allowSceneActivation = false;
 
-        while (!ao.isDone)
+        while (!startGameOperation.isDone)
         {
             yield return null;
         }
@@ -121,15 +121,15 @@ public class MainMenuUICanvasController : ManagedBehaviour
                     // Every options sub-screen hides mainPanel, so an inactive mainPanel means a
                     // sub-screen is showing. This resets the same objects that
                     // OptionsControl.OnEnable does.
-                    if(!oControl.mainPanel.activeInHierarchy)
+                    if(!optionsControl.mainPanel.activeInHierarchy)
                     {
-                        oControl.mainPanel.SetActive(true);
-                        oControl.ShowMainMenuButton();
-                        oControl.feedbackForm.SetActive(false);
-                        oControl.feedbackAlert.SetActive(false);
-                        oControl.ballColourPanelControl.gameObject.SetActive(false);
-                        oControl.trailColourPanelControl.gameObject.SetActive(false);
-                        oControl.customiseBallPanelControl.gameObject.SetActive(false);
+                        optionsControl.mainPanel.SetActive(true);
+                        optionsControl.ShowMainMenuButton();
+                        optionsControl.feedbackForm.SetActive(false);
+                        optionsControl.feedbackAlert.SetActive(false);
+                        optionsControl.ballColourPanelControl.gameObject.SetActive(false);
+                        optionsControl.trailColourPanelControl.gameObject.SetActive(false);
+                        optionsControl.customiseBallPanelControl.gameObject.SetActive(false);
                     }
                     else
                     {

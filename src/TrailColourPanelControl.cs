@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 
 public class TrailColourPanelControl : MonoBehaviour {
 
-    OptionsControl oControl;
+    OptionsControl optionsControl;
 
     int currentTrailColour;
 
@@ -17,9 +17,9 @@ public class TrailColourPanelControl : MonoBehaviour {
 
     public void Awake()
     {
-        oControl = GetComponentInParent<OptionsControl>();
-        trailText = oControl.customiseBallPanelControl.trailColorButton.transform.Find("RandomTextPro").gameObject;
-        currentTrailColour = oControl.customiseBallPanelControl.CurrentTrailColor;
+        optionsControl = GetComponentInParent<OptionsControl>();
+        trailText = optionsControl.customiseBallPanelControl.trailColorButton.transform.Find("RandomTextPro").gameObject;
+        currentTrailColour = optionsControl.customiseBallPanelControl.CurrentTrailColor;
     }
 
     public void ChangeTrailColour(int colourTag)
@@ -28,8 +28,8 @@ public class TrailColourPanelControl : MonoBehaviour {
         {
             currentTrailColour = colourTag;
             ClosePanel();
-            oControl.customiseBallPanelControl.trailColorButton.image.color = ColorManager.GetColor((Colors)currentTrailColour);
-            oControl.customiseBallPanelControl.trailImage.color = ColorManager.GetColor((Colors)currentTrailColour);
+            optionsControl.customiseBallPanelControl.trailColorButton.image.color = ColorManager.GetColor((Colors)currentTrailColour);
+            optionsControl.customiseBallPanelControl.trailImage.color = ColorManager.GetColor((Colors)currentTrailColour);
             PlayerPrefs.SetInt("TrailColor", currentTrailColour);
 
             if (currentTrailColour != 0)
@@ -40,7 +40,7 @@ public class TrailColourPanelControl : MonoBehaviour {
                 trailText.SetActive(true);
             }
 
-            oControl.customiseBallPanelControl.CurrentTrailColor = currentTrailColour;
+            optionsControl.customiseBallPanelControl.CurrentTrailColor = currentTrailColour;
         }
         else
         {
@@ -57,7 +57,7 @@ public class TrailColourPanelControl : MonoBehaviour {
     public void OpenPanel()
     {
         gameObject.SetActive(true);
-        oControl.customiseBallPanelControl.gameObject.SetActive(false);
+        optionsControl.customiseBallPanelControl.gameObject.SetActive(false);
 
         new GameSparks.Api.Requests.AccountDetailsRequest().Send((response) =>
         {
@@ -84,6 +84,6 @@ public class TrailColourPanelControl : MonoBehaviour {
     public void ClosePanel()
     {
         gameObject.SetActive(false);
-        oControl.customiseBallPanelControl.gameObject.SetActive(true);
+        optionsControl.customiseBallPanelControl.gameObject.SetActive(true);
     }
 }
