@@ -59,7 +59,7 @@ public class GameUICanvasController : ManagedBehaviour
     public GameObject survivalModeObjects;
 
     [SerializeField]
-    private string[] numberOfTips;
+    private string[] tips;
 
     private UpdatePanelDelegate updatePanelDelegate;
 
@@ -68,7 +68,7 @@ public class GameUICanvasController : ManagedBehaviour
 	private void Awake()
 	{
 
-        numberOfTips = tipsFile.text.Split(new[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
+        tips = tipsFile.text.Split(new[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
 
         normalModeObjects.SetActive(false);
         survivalModeObjects.SetActive(false);
@@ -225,11 +225,11 @@ public class GameUICanvasController : ManagedBehaviour
 
         }
 
-        int randomNumber = UnityEngine.Random.Range(0, numberOfTips.Length);
+        int randomNumber = UnityEngine.Random.Range(0, tips.Length);
 
         StringBuilder myText = new StringBuilder();
         myText.Append("Tip: ");
-        myText.Append(numberOfTips[randomNumber]);
+        myText.Append(tips[randomNumber]);
         tipsText.text = myText.ToString();
 
         if (!UtilityControl.instance.isBeta)
