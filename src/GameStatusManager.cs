@@ -126,8 +126,8 @@ public class GameStatusManager : MonoBehaviour
 
     public void RespawnBall()
     {
-        UnityEngine.Vector3 aPos = UnityEngine.Camera.main.ViewportToWorldPoint(new UnityEngine.Vector3(.5f, 0.5f, 0f));
-        UnityEngine.Vector3 position = new UnityEngine.Vector3(aPos.x, aPos.y, -1f);
+        UnityEngine.Vector3 screenCentre = UnityEngine.Camera.main.ViewportToWorldPoint(new UnityEngine.Vector3(.5f, 0.5f, 0f));
+        UnityEngine.Vector3 position = new UnityEngine.Vector3(screenCentre.x, screenCentre.y, -1f);
         Instantiate(ball, position, UnityEngine.Quaternion.identity);
     }
 

@@ -53,9 +53,9 @@ public class ObstacleManager : MonoBehaviour
         }
 
 
-        ObjectPool[] ops = GetComponents<ObjectPool>();
-        spikePool = ops[0];
-        windPool = ops[1];
+        ObjectPool[] pools = GetComponents<ObjectPool>();
+        spikePool = pools[0];
+        windPool = pools[1];
 
         Random.InitState(System.DateTime.Now.Second + System.DateTime.Now.Minute + System.DateTime.Now.Hour);
 
@@ -233,8 +233,7 @@ public class ObstacleManager : MonoBehaviour
 
     private void SpawnObstacle()
     {
-        int randomNumber = 0;
-        randomNumber = Random.Range(1, 3); //determines the next obstacle, decides what type
+        int randomNumber = Random.Range(1, 3); //determines the next obstacle, decides what type
 
         switch (randomNumber)
         {
@@ -255,16 +254,16 @@ public class ObstacleManager : MonoBehaviour
 
     private void SpawnSpikes(bool facingRight)
     {
-        GameObject temp = spikePool.RetrieveObjectFromPool();
-        if (temp == null)
+        GameObject spike = spikePool.RetrieveObjectFromPool();
+        if (spike == null)
         {
             return;
         }
 
         if (!facingRight)
         {
-            temp.transform.position = new Vector3(WallManager.instance.GetLeftBorder(), WallManager.instance.GetTopBorder() + 1.5f, -1f);
-            temp.GetComponent<SpriteRenderer>().flipX = false;
+            spike.transform.position = new Vector3(WallManager.instance.GetLeftBorder(), WallManager.instance.GetTopBorder() + 1.5f, -1f);
+            spike.GetComponent<SpriteRenderer>().flipX = false;
 
             if (UtilityControl.instance.currentGameMode == GameMode.Normal)
             {
@@ -273,15 +272,15 @@ public class ObstacleManager : MonoBehaviour
             
         } else
         {
-            temp.transform.position = new Vector3(WallManager.instance.GetRightBorder(), WallManager.instance.GetTopBorder() + 1.5f, -1f);
-            temp.GetComponent<SpriteRenderer>().flipX = true;
+            spike.transform.position = new Vector3(WallManager.instance.GetRightBorder(), WallManager.instance.GetTopBorder() + 1.5f, -1f);
+            spike.GetComponent<SpriteRenderer>().flipX = true;
 
             if (UtilityControl.instance.currentGameMode == GameMode.Normal)
             {
                  CoinManager.instance.IncreaseRightSpikes();
             }
         }
-        temp.SetActive(true);
+        spike.SetActive(true);
 
         
     }
@@ -289,19 +288,18 @@ public class ObstacleManager : MonoBehaviour
 
     private void SpawnWindZone()
     {
-        int randInt;
-        randInt = Random.Range(0, 2);
+        int randInt = Random.Range(0, 2);
 
-        GameObject temp = windPool.RetrieveObjectFromPool();
+        GameObject windZone = windPool.RetrieveObjectFromPool();
 
-        if (temp == null)
+        if (windZone == null)
         {
             return;
         }
 
-        WindZoneScript wind = temp.GetComponent<WindZoneScript>();
+        WindZoneScript wind = windZone.GetComponent<WindZoneScript>();
 
-        temp.transform.position = new Vector3(0, WallManager.instance.GetTopBorder() + 1.5f, 0f);
+        windZone.transform.position = new Vector3(0, WallManager.instance.GetTopBorder() + 1.5f, 0f);
         
         if (randInt == 1)
         {
@@ -310,7 +308,7 @@ public class ObstacleManager : MonoBehaviour
         {
             wind.SetFacingRight(false);
         }
-        temp.SetActive(true);
+        windZone.SetActive(true);
     }
 
     public void StopObstacleSpawn()
