@@ -53,7 +53,7 @@ public class GameTests : World
     const string Normal = Over + "NormalModeObjects/";
 
     [Fact]
-    public void J12_Spawning_SpikesOnSideOfBall_Wind_Coins_Bubbles_LevelUp_Stop()
+    public void Spawning_SpikesOnSideOfBall_Wind_Coins_Bubbles_LevelUp_Stop()
     {
         Remote("TimeToNextLevel", 7, "EasySpikeDelay", 1, "EasyWindChance", 100, "CoinSpawnDelay", 1);
         Play();
@@ -78,7 +78,7 @@ public class GameTests : World
     }
 
     [Fact]
-    public void J13_Pause_FocusLoss_FreezesUntilClosed_AndInTutorial()
+    public void Pause_FocusLoss_FreezesUntilClosed_AndInTutorial()
     {
         Play();
         Do("wait 1", "focus off");
@@ -112,7 +112,7 @@ public class GameTests : World
     }
 
     [Fact]
-    public void J14_ExtraLife_ResetGame_RespawnsAndRestarts_LevelTimerCountsPlayedTime()
+    public void ExtraLife_ResetGame_RespawnsAndRestarts_LevelTimerCountsPlayedTime()
     {
         Remote("TimeToNextLevel", 10, "EasySpikeDelay", 1, "EasyWindChance", -1, "CoinSpawnDelay", 1);
         Play();
@@ -149,7 +149,7 @@ public class GameTests : World
     }
 
     [Fact]
-    public void J15_GameOver_NormalTextsPostedCoins_SurvivalTimePosted()
+    public void GameOver_NormalTextsPostedCoins_SurvivalTimePosted()
     {
         Play();
         Do("wait 2.6", "tap ScoreManager coinsCollected 3");
@@ -178,7 +178,7 @@ public class GameTests : World
     }
 
     [Fact]
-    public void J16_RestartAndLeave_Reload_Admin_MainMenu_BackKey()
+    public void RestartAndLeave_Reload_Admin_MainMenu_BackKey()
     {
         Remote("PlaysToRating", 2);
         Play();
@@ -212,7 +212,7 @@ public class GameTests : World
     }
 
     [Fact]
-    public void J17_Share_ReplayWhenRecording_ElsePngAndAndroidIntent()
+    public void Share_ReplayWhenRecording_ElsePngAndAndroidIntent()
     {
         string png = Path.Combine(Application.persistentDataPath, "MyImage.png");
         File.Delete(png);
@@ -248,7 +248,7 @@ public class GameTests : World
     }
 
     [Fact]
-    public void J18_SurvivalPopUp_Countdown_FreeRetryForAdOnce_ThenStoreUnpaid()
+    public void SurvivalPopUp_Countdown_FreeRetryForAdOnce_ThenStoreUnpaid()
     {
         Refused();
         const string p = "UICanvas/SurvivalAttemptedPopUp/";
@@ -273,7 +273,7 @@ public class GameTests : World
     }
 
     [Fact]
-    public void J19_RatingPopUp_StorePage_Cancel_RatedOutsideDebug()
+    public void RatingPopUp_StorePage_Cancel_RatedOutsideDebug()
     {
         Boot(() => Application.platform = RuntimePlatform.Android);
         Remote("PlaysToRating", 1);
@@ -295,7 +295,7 @@ public class GameTests : World
     }
 
     [Fact]
-    public void J20_UtilityControl_RemoteSettings_EmptyScene_Haptics_ClearCacheOnQuit()
+    public void UtilityControl_RemoteSettings_EmptyScene_Haptics_ClearCacheOnQuit()
     {
         Do("remote CoinBonus 7");
         Do("tap UtilityControl LoadScene game");
@@ -322,7 +322,7 @@ public class GameTests : World
     }
 
     [Fact]
-    public void J21_GameSparksSetup_Keys_Flags_PreviewLabel_GeneratedEvents_RTVectors()
+    public void GameSparksSetup_Keys_Flags_PreviewLabel_GeneratedEvents_RTVectors()
     {
         Assert.Equal(("dev-api-key", "dev-api-secret", true, true),
             (GameSparksSettings.ApiKey, GameSparksSettings.ApiSecret, GameSparksSettings.PreviewBuild, GameSparksSettings.DebugBuild));
@@ -359,7 +359,7 @@ public class GameTests : World
     }
 
     [Fact]
-    public void J22_Everyplay_FollowsReady_RecordsGameUntilGameOver()
+    public void Everyplay_FollowsReady_RecordsGameUntilGameOver()
     {
         Assert.False(EveryplayManager.instance.enableEveryplay);
         Everyplay.SetReadyForRecording(true);

@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// The main menu scene's jobs (J1-J11) and the rules they rest on.
+// The main menu scene's jobs and the rules they rest on.
 public class MenuTests : World
 {
     const string M = "MainMenuCanvas", MM = M + "/MainMenu", Label = MM + "/SocialLabel/SocialLabelText", O = M + "/Options",
@@ -53,7 +53,7 @@ public class MenuTests : World
     static void FacebookUser() => FB.LogInWithReadPermissions(new List<string>(), r => { });
 
     [Fact]
-    public void J1_SignIn_DeviceLoginNamesNewPlayerAnonymous()
+    public void SignIn_DeviceLoginNamesNewPlayerAnonymous()
     {
         Host.Reset();
         Scenes.Register();
@@ -67,7 +67,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void J2_MenuPanels_SwitchCarryPopUpsAndShowVersion()
+    public void MenuPanels_SwitchCarryPopUpsAndShowVersion()
     {
         foreach (var (button, method, panel) in new[] { ("CreditsButton", "Credits", "Credits"), ("OptionsButton", "Options", "Options"),
             ("SocialButton", "Social", "Social"), ("LeaderboardsButton", "Leaderboards", "Leaderboards"), ("TrophiesButton", "Trophies", "Achievements") })
@@ -90,7 +90,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void J3_BackKey_ClosesPopUpSubScreenPanelThenQuits()
+    public void BackKey_ClosesPopUpSubScreenPanelThenQuits()
     {
         Do($"tap {MM}/PlayButton StartGame", "key Escape");
         Assert.Null(Find(MM + "/FirstTimePopUp"));
@@ -114,7 +114,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void J4_Play_FirstTimeTutorialThenNormalAndSurvival()
+    public void Play_FirstTimeTutorialThenNormalAndSurvival()
     {
         Do($"tap {MM}/PlayButton StartGame");
         Assert.True(On(MM + "/FirstTimePopUp"));
@@ -136,7 +136,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void J5_Links_OpenInBrowserWithAnalyticsOnlyOutsideDebug()
+    public void Links_OpenInBrowserWithAnalyticsOnlyOutsideDebug()
     {
         string[] taps = { $"tap {MM}/WebsiteButton GoToSite", $"tap {MM}/FacebookButton GoToFBPage", $"tap {MM}/TwitterButton GoToTwitter",
             $"tap {OP}/FeedbackButton SendFeedback" };
@@ -151,7 +151,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void J6_Options_SettingsSavedAndPanelReopensOnMainScreen()
+    public void Options_SettingsSavedAndPanelReopensOnMainScreen()
     {
         Options();
         Do($"tap {OP}/SoundButton SoundButtonClick");
@@ -173,7 +173,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void J7_TrailColour_OwnedColourUnlockedSavedAndShown()
+    public void TrailColour_OwnedColourUnlockedSavedAndShown()
     {
         Me.VirtualGoods["TrailColourItemBlue"] = 1;
         Trail();
@@ -195,7 +195,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void J8_Shop_LockedColourBoughtWithCoins()
+    public void Shop_LockedColourBoughtWithCoins()
     {
         Me.Currency1 = 500;
         Trail();
@@ -214,7 +214,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void J9_Social_RenameThenLinkAndUnlinkFacebook()
+    public void Social_RenameThenLinkAndUnlinkFacebook()
     {
         Do($"tap {MM}/SocialButton Social", "wait 0.1");
         Assert.Equal("Display Name: Anonymous", Text(SO + "/LoggedInAsText"));
@@ -248,7 +248,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void J10_Leaderboards_RowsWithOwnRowGreenAndTypeSaved()
+    public void Leaderboards_RowsWithOwnRowGreenAndTypeSaved()
     {
         GameSparksServer.Players.Add(new GameSparksServer.Player { UserId = "z", DisplayName = "Zed" });
         GameSparksServer.Scores["highScoreLeaderboard"] = new List<(string, long)> { ("z", 50), (Me.UserId, 20), (Me.UserId, 12) };
@@ -266,7 +266,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void J11_Music_PlaysWithSavedMuteTogglesAndSetsVolume()
+    public void Music_PlaysWithSavedMuteTogglesAndSetsVolume()
     {
         Boot(() => PlayerPrefs.SetInt("MuteMusic", 1));
         AudioSource music = Find("MusicManager").GetComponent<AudioSource>();
